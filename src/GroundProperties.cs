@@ -59,7 +59,7 @@ public class GroundProperties : MonoBehaviour
         var gravityEmission = tempParticle.emission;
         gravityEmission.enabled = false;
 
-        if (gravEndBlock)
+        if (gravityEndBlock)
         {
             gravityParticle = GetComponentInChildren<ParticleSystem>();
             gravityEmission = gravityParticle.emission;

@@ -75,16 +75,14 @@ public class PlayerControl : MonoBehaviour
             }
         }
 
-        // && binds tighter than ||, so the joystick button pulls down whatever gravity is on,
-        // while C only works with gravity off.
-        if (Input.GetKeyDown(KeyCode.Joystick1Button2) || Input.GetKey(KeyCode.C) && !GroundProperties.gravityOn)
+        // The joystick button or C pulls the player down, only with gravity off.
+        if ((Input.GetKeyDown(KeyCode.Joystick1Button2) || Input.GetKey(KeyCode.C)) && !GroundProperties.gravityOn)
         {
             rb.AddForce(0, -playerFalloff, 0);
         }
 
-        // Same precedence: the joystick button floats the player regardless, Space only with
-        // gravity off and no jump block.
-        if (Input.GetKeyDown(KeyCode.Joystick1Button1) || Input.GetKey(KeyCode.Space) && !GroundProperties.gravityOn && !mayJump)
+        // The joystick button or Space floats the player, only with gravity off and no jump block.
+        if ((Input.GetKeyDown(KeyCode.Joystick1Button1) || Input.GetKey(KeyCode.Space)) && !GroundProperties.gravityOn && !mayJump)
         {
             if (!reversed)
             {
