@@ -13,7 +13,7 @@ using Object = UnityEngine.Object;
 
 public static class Program
 {
-    static string[] blockKinds = { "fall", "speedUp", "jumpAllowed", "transportBlock", "infoBlock", "gravityBlock", "gravityEndBlock", "reverseBlock", "killerBlock" };
+    static readonly string[] blockKinds = { "fall", "speedUp", "jumpAllowed", "transportBlock", "infoBlock", "gravityBlock", "gravityEndBlock", "reverseBlock", "killerBlock" };
     static GameObject master;
     static int loads;
     static bool quit;
