@@ -300,7 +300,7 @@ namespace UnityEngine
 
         static bool Live(Behaviour b) => b && b.enabled && b.gameObject.activeSelf;
 
-        public static void Send(MonoBehaviour b, string message, params object[] args)
+        internal static void Send(MonoBehaviour b, string message, params object[] args)
         {
             MethodInfo m = b.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             if (m != null && Live(b))
