@@ -24,6 +24,8 @@ public class PlayerControl : MonoBehaviour
     private Vector3 movement;
     Rigidbody rb;
     public bool mayJump;
+    private bool joystickJump;
+    private bool joystickFalloff;
 
 
 
@@ -67,7 +69,7 @@ public class PlayerControl : MonoBehaviour
 
 
 
-        if (Input.GetKeyDown(KeyCode.Joystick1Button1) || Input.GetKey(KeyCode.Space))
+        if (joystickJump || Input.GetKey(KeyCode.Space))
         {
             if (mayJump && GroundProperties.gravityOn)
             {
@@ -76,13 +78,13 @@ public class PlayerControl : MonoBehaviour
         }
 
         // The joystick button or C pulls the player down, only with gravity off.
-        if ((Input.GetKeyDown(KeyCode.Joystick1Button2) || Input.GetKey(KeyCode.C)) && !GroundProperties.gravityOn)
+        if ((joystickFalloff || Input.GetKey(KeyCode.C)) && !GroundProperties.gravityOn)
         {
             rb.AddForce(0, -playerFalloff, 0);
         }
 
         // The joystick button or Space floats the player, only with gravity off and no jump block.
-        if ((Input.GetKeyDown(KeyCode.Joystick1Button1) || Input.GetKey(KeyCode.Space)) && !GroundProperties.gravityOn && !mayJump)
+        if ((joystickJump || Input.GetKey(KeyCode.Space)) && !GroundProperties.gravityOn && !mayJump)
         {
             if (!reversed)
             {
@@ -90,6 +92,8 @@ public class PlayerControl : MonoBehaviour
             }
 
         }
+        joystickJump = false;
+        joystickFalloff = false;
 
         if (dampingOn)
         {
@@ -102,6 +106,10 @@ public class PlayerControl : MonoBehaviour
     }
     void Update()
     {
+        // A button press lasts one frame, so it is kept here for the next physics step.
+        joystickJump |= Input.GetKeyDown(KeyCode.Joystick1Button1);
+        joystickFalloff |= Input.GetKeyDown(KeyCode.Joystick1Button2);
+
         // Keeps Rigidbody gravity in step with the shared gravity flag each frame.
         if (GroundProperties.gravityOn)
         {

@@ -173,7 +173,7 @@ public class GameTests
         Assert.Equal(1, Player().velocity.y, 4);
         Assert.False(Player().useGravity);
         Player().velocity = new Vector3();
-        Run("key Joystick1Button2");
+        Run("key Joystick1Button2", "wait 1");
         Assert.Equal(-1, Player().velocity.y, 4);
     }
 
