@@ -7,6 +7,7 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class EndBlock : MonoBehaviour
 {
+    bool finished;
 
     // Use this for initialization
     void Start()
@@ -16,8 +17,10 @@ public class EndBlock : MonoBehaviour
     void OnCollisionStay(Collision col)
     {
         // Ignored while gravity is off, so a level can only be finished after gravity is restored.
-        if (GroundProperties.gravityOn == true)
+        // The load takes effect later, so the level is finished once only.
+        if (GroundProperties.gravityOn == true && !finished)
         {
+            finished = true;
             ScoreAddit.SceneToGameScore(ScoreAddit.sceneScore);
             ScoreAddit.sceneScore = 0;
 
