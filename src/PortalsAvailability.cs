@@ -58,14 +58,14 @@ public class PortalsAvailability : MonoBehaviour
     /// Same index mapping as SetLevelToTrue: normal level n at n, gravity level n at n +
     /// easyLevelAmount. Any other type returns false.
     /// </summary>
-    public bool check(int lev, bool[] sth, char levType)
+    public bool check(int lev, bool[] levels, char levType)
     {
         if (levType == 'N')
         {
-            return sth[lev];
+            return levels[lev];
         }else if (levType == 'G')
         {
-            return sth[lev + GameMaster.easyLevelAmount];
+            return levels[lev + GameMaster.easyLevelAmount];
         }else
         {
             Debug.Log(" PortalsAvailability.check() isn't working properly. it didn't display either the type N or G.");
