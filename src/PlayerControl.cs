@@ -54,8 +54,6 @@ public class PlayerControl : MonoBehaviour
         // Input in [-1, 1] times 10 times the step time; at a 0.02 s step full tilt gives 0.2
         // before the speed factor.
         movement *= Time.deltaTime;
-        Vector3 speed = new Vector3(0, 0, 0);
-        speed += movement;
 
         if (GroundProperties.isSpeedUp)
         {
