@@ -141,6 +141,7 @@ public class GameMenu : MonoBehaviour
 
     void SetLevelName(int levelIndex, char levelType)
     {
+        // Any other type leaves the previous label in place.
         switch (levelType)
         {
             case 'N':
@@ -149,7 +150,6 @@ public class GameMenu : MonoBehaviour
             case 'G':
                 levelGUI.text = "Gravity level: " + levelIndex + " / " + GameMaster.gravityLevelAmount;
                 break;
-            // Any other type leaves the previous label in place.
             case 'H':
                 levelGUI.text = " Hub ";
                 break;
