@@ -301,18 +301,18 @@ public class GameTests
     public void FinishingTheLastNormalAndGravityLevelsReturnsToTheHub()
     {
         Level();
-        for (int i = 0; i < 8; i++)
+        for (int i = 0; i < GameMaster.easyLevelAmount; i++)
         {
             Run("touch EndBlock");
         }
         Assert.Equal(("00", 'H', 0), (Scene(), GameMaster.levelType, GameMaster.levelCount));
         Run("touch PortalG1");
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < GameMaster.gravityLevelAmount; i++)
         {
             Run("touch EndBlock");
         }
         Assert.Equal(("00", 'H', 0), (Scene(), GameMaster.levelType, GameMaster.levelCount));
-        Assert.Equal(Enumerable.Range(1, 13), Unlocked());
+        Assert.Equal(Enumerable.Range(1, GameMaster.easyLevelAmount + GameMaster.gravityLevelAmount), Unlocked());
     }
 
     [Fact]
